@@ -184,7 +184,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             wheres.Clear();
             wheres.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = _empid });
             wheres.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.LessEqual, TargetValue = dateStr });
-            wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = dateStr });
+            wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.GreaterEqual, TargetValue = dateStr });
             Dictionary<string, object> data = db.GetData("PHRPA0001", wheres).FirstOrDefault();
             Dictionary<string, object> empInfo = db.GetData("PHRPA0002", wheres).FirstOrDefault();
             string pos = (string)empInfo["Position"];
@@ -194,7 +194,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 wheres.Clear();
                 wheres.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = pos });
                 wheres.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.LessEqual, TargetValue = dateStr });
-                wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = dateStr });
+                wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.GreaterEqual, TargetValue = dateStr });
                 wheres.Add(new WhereClause() { FieldName = "ObjectClass", Operator = WhereClauseOperator.Equal, TargetValue = "P" });
                 wheres.Add(new WhereClause() { FieldName = "RelationshipClass", Operator = WhereClauseOperator.Equal, TargetValue = "K" });
                 Dictionary<string, object> dataOm = db.GetData("PHROM0007", wheres).FirstOrDefault();
@@ -207,7 +207,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         wheres.Clear();
                         wheres.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = pos });
                         wheres.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.LessEqual, TargetValue = dateStr });
-                        wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = dateStr });
+                        wheres.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.GreaterEqual, TargetValue = dateStr });
                         wheres.Add(new WhereClause() { FieldName = "ObjectClass", Operator = WhereClauseOperator.Equal, TargetValue = "P" });
                         wheres.Add(new WhereClause() { FieldName = "RelationshipClass", Operator = WhereClauseOperator.Equal, TargetValue = "J" });
                         Dictionary<string, object> dataOMJob = db.GetData("PHROM0002", wheres).FirstOrDefault();
@@ -225,6 +225,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 wheres.Add(new WhereClause() { FieldName = "AppraisalType", Operator = WhereClauseOperator.Equal, TargetValue = _appraisal_type });
                 wheres.Add(new WhereClause() { FieldName = "Sequence", Operator = WhereClauseOperator.Equal, TargetValue = _seq });
                 IEnumerable<Dictionary<string, object>> dataAppraiser = db.GetData("PHRPA0047", wheres);
+                result.data = JSONHelper.objectToJson(dataAppraiser);
             }
 
             return (result);

@@ -1,0 +1,8 @@
+namespace SoldeVex.PriveBex.Core.Application.Message
+{
+    public enum MessageType
+    {
+        Valid,
+        Error
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Globalization;
+
+namespace SoldeVex.PriveBex.Core.Util
+{
+    public class DateConverter
+    {
+        private static DateConverter instance = new DateConverter();
+
+        public static DateConverter Instance
+        {
+            get { return instance; }
+        }
+
+        public string DatetimeToDateStrDB8(DateTime date)
+        {
+            return date.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+        }
+
+        public string DatetimeToDateStrDB14(DateTime date)
+        {
+            return date.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+        }
+
+        public DateTime DateStrDB8ToDatetime(string date)
+        {
+            return DateTime.ParseExact(date, "yyyyMMdd", CultureInfo.InvariantCulture);
+        }
+    }
+}

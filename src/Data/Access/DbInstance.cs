@@ -1,0 +1,50 @@
+using System;
+using System.Data.Common;
+
+namespace SoldeVex.PriveBex.Data.Access
+{
+    // A DbAccess that holds at most one open transaction, on a connection of its own.
+    public class DbInstance : DbAccess
+    {
+        private DbConnection _Connection;
+        private DbTransaction _Transaction;
+
+        public DbInstance(String databaseType, String server, String database, String user, String password)
+            : base(databaseType, server, database, user, password)
+        {
+        }
+
+        internal DbTransaction Transaction
+        {
+            get { return this._Transaction; }
+        }
+
+        public void BeginTransaction()
+        {
+            this._Connection = OpenConnection();
+            this._Transaction = this._Connection.BeginTransaction();
+        }
+
+        public void CommitTransaction()
+        {
+            if (this._Transaction != null) this._Transaction.Commit();
+            CloseTransaction();
+        }
+
+        // With no transaction open this does nothing.
+        public void RollBackTransaction()
+        {
+            if (this._Transaction != null) this._Transaction.Rollback();
+            CloseTransaction();
+        }
+
+        public void CloseTransaction()
+        {
+            if (this._Transaction == null) return;
+            this._Transaction.Dispose();
+            this._Connection.Dispose();
+            this._Transaction = null;
+            this._Connection = null;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoldeVex.PriveBex.Data.Core
+{
+    public enum ActionSave
+    {
+        Insert,
+        Update
+    }
+}

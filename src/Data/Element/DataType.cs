@@ -1,0 +1,10 @@
+namespace SoldeVex.PriveBex.Data.Element
+{
+    public enum DataType
+    {
+        VarChar,
+        Decimal,
+        Int,
+        Numeric
+    }
+}
