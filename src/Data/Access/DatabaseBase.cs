@@ -22,7 +22,6 @@ namespace SoldeVex.PriveBex.Data.Access
         public DbInstance Database
         {
             get { return this._Database; }
-            set { this._Database = value; }
         }
 
         public Boolean EnableTransaction
