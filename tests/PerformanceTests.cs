@@ -16,6 +16,12 @@ namespace SoldeVex.PriveBex.Tests
         public void Job01_FormTypeComesFromTheDefaultFormParameter()
         {
             Assert.Equal("STD", performance.getFormType("E001", db));
+
+            Sql("UPDATE PHRPA0002 SET Job = ''; INSERT INTO PHROM0006 (ObjectClass, ObjectID, StartDate, EndDate, FormType) VALUES ('J', 'J001', '20200101', '99991231', 'MGR');");
+            Assert.Equal("MGR", performance.getFormType("E001", db));
+
+            Sql("DELETE FROM PHROM0006;");
+            Assert.Equal("STD", performance.getFormType("E001", db));
         }
 
         [Fact]
@@ -43,6 +49,9 @@ namespace SoldeVex.PriveBex.Tests
             SolreraResult result = performance.getDataAppraiser("E001", "G", "1", "20260101", "20261231", "0");
 
             Assert.Equal("20261210", (string)Assert.Single(Json(result.data))["AppraisalDate"]);
+
+            Sql("UPDATE PHRPA0002 SET Job = ''; DELETE FROM PHROM0007; DELETE FROM PHROM0002;");
+            Assert.Single(Json(performance.getDataAppraiser("E001", "G", "1", "20260101", "20261231", "0").data));
         }
 
         [Fact]
@@ -89,9 +98,14 @@ namespace SoldeVex.PriveBex.Tests
             performance.saveHeader("PHRPA0047", new[] { header }, "E001", "1", "G", user, ref message);
             performance.saveDetailData("PHRPA0049", new[] { Kpi(1, "K001", 60, 0, 0), Kpi(2, "K002", 40, 0, 0) }, "E001", "1", "G", user, ref message);
             performance.saveDetailData("PHRPA0049", new[] { Kpi(1, "K001", 100, 0, 0) }, "E001", "1", "G", user, ref message);
+            Dictionary<string, object> second = Appraiser("App2", 50, 50);
+            second["Sequence"] = 2;
+            performance.saveDetailData("PHRPA0048", new[] { Appraiser("App1", 100, 100), second }, "E001", "1", "G", user, ref message);
+            performance.saveDetailData("PHRPA0048", new[] { Appraiser("App1", 100, 100) }, "E001", "1", "G", user, ref message);
 
             Assert.Equal("20261220", Assert.Single(Rows("PHRPA0047"))["AppraisalDate"]);
             Assert.Equal(100L, Assert.Single(Rows("PHRPA0049"))["Weight"]);
+            Assert.Equal("App1", Assert.Single(Rows("PHRPA0048"))["AppraiserNo"]);
         }
 
         [Fact]
@@ -169,6 +183,7 @@ namespace SoldeVex.PriveBex.Tests
 
             SolreraResult result = performance.SetDefaultAppraiser("E001", "20260101", "20261231");
 
+            Assert.True(result.success);
             Assert.Equal("E900", Assert.Single(Json(result.data))["AppraisalD"]);
         }
 
@@ -223,7 +238,7 @@ namespace SoldeVex.PriveBex.Tests
 
             Assert.True(result.success, result.message?.text);
             Assert.Equal(8m, detail[0]["Score"]);
-            Assert.Equal(4m, header["TotalScore"]);
+            Assert.Equal(8m, header["TotalScore"]);
         }
 
         [Fact]

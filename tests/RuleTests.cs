@@ -27,6 +27,11 @@ namespace SoldeVex.PriveBex.Tests
             Assert.Equal(MessageType.Error, result.message.type);
             Assert.Equal("The appraisal cannot be calculated: it has no appraiser.", result.message.text);
             Assert.False(header.ContainsKey("CalculatedScore"));
+
+            Dictionary<string, object> empty = new Dictionary<string, object>();
+            result = performance.CalculatePMS(ref empty, new[] { Appraiser("App1", 100, 100) }, ref kpis, ref qualifications, Token);
+            Assert.False(result.success);
+            Assert.Equal(MessageType.Error, result.message.type);
         }
 
         [Fact]
@@ -43,6 +48,26 @@ namespace SoldeVex.PriveBex.Tests
             Assert.Equal(new object[] { 1L, 2L }, Rows("PHRPA0048").Select(a => a["Sequence"]));
             Assert.Equal("K002", Assert.Single(Rows("PHRPA0049"))["KPI"]);
             Assert.Single(Rows("PHRPA0051"));
+        }
+
+        [Fact]
+        public void SaveWhoseDetailCannotBeWrittenLeavesTheStoredAppraisalAsItWas()
+        {
+            SeedAppraisal("G", 1);
+            IEnumerable<Dictionary<string, object>> sameKPITwice = new[] { Kpi(1, "K002", 40, 3, 0), Kpi(1, "K002", 40, 3, 0) };
+
+            Assert.Equal(MessageType.Error, performance.saveDataDetail("PHRPA0049", sameKPITwice, "E001", "1", "G", UserData.GetByToken(Token)).type);
+            Assert.Equal(3, Rows("PHRPA0049").Count);
+
+            Dictionary<string, object> header = Header("1");
+            header["AppraisalDate"] = "20261215";
+            sameKPITwice = new[] { Kpi(1, "K002", 40, 3, 0), Kpi(1, "K002", 40, 3, 0) };
+            SolreraResult result = performance.saveAllData(header, new[] { Appraiser("App1", 100, 100), Appraiser("App2", 50, 50) }, sameKPITwice, null, null, false, Token);
+
+            Assert.False(result.success);
+            Assert.Equal("20261210", Assert.Single(Rows("PHRPA0047"))["AppraisalDate"]);
+            Assert.Single(Rows("PHRPA0048"));
+            Assert.Equal(3, Rows("PHRPA0049").Count);
         }
 
         [Fact]
@@ -80,6 +105,11 @@ namespace SoldeVex.PriveBex.Tests
         public void AssessmentIsUpdatedThenDeletedWithItsDetail()
         {
             performance.SaveAssessment(Assessment(""), AssessmentDetail(), "1", Token);
+            List<Dictionary<string, object>> sameBehaviourTwice = AssessmentDetail();
+            sameBehaviourTwice.Add(AssessmentDetail()[1]);
+            Assert.False(performance.SaveAssessment(Assessment("1"), sameBehaviourTwice, "2", Token).success);
+            Assert.Equal(2, Rows("PHRPA8002").Count);
+
             Dictionary<string, object> header = Assessment("1");
             header["Notes"] = "Review in June";
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using SoldeVex.PriveBex.Data.Access;
 using System.Runtime.Serialization;
 using System.Configuration;
@@ -77,7 +78,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                     if (jobInfo != null)
                     {
                         _formtype = jobInfo["RelationshipObject"].ToString();
-                        if (_formtype == "" || _formtype == null)
+                        if (_formtype != "" && _formtype != null)
                         {
                             where.Clear();
                             where.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = _formtype });
@@ -86,7 +87,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                             where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.GreaterEqual, TargetValue = dateStr });
                             Dictionary<string, object> ftype = dbAccess.GetData("PHROM0006", where).FirstOrDefault();
 
-                            formType = (string)ftype["FormType"];
+                            if (ftype != null) formType = (string)ftype["FormType"];
                         }
                     }
                 }
@@ -109,13 +110,14 @@ namespace SoldeVex.PriveBex.Business.PMS
             String FormType = string.Empty;
             String paramArray = _params;
             string[] paramval = paramArray.Split(',');
-            BusinessEntityID = paramval[0];
-            sqlWhere = paramval[1];
+            List<DbParameter> conditions = new List<DbParameter>();
+            BusinessEntityID = BindCondition(paramval[0], conditions);
+            sqlWhere = BindCondition(paramval[1], conditions);
 
             FormType = getFormType((string)paramval[2], _db);
             String AppraisalType = (string)paramval[3];
 
-            DbParameter[] param = new DbParameter[] { };
+            DbParameter[] param = conditions.ToArray();
             DbParameter[] outParam = new DbParameter[] { };
             if (dbType == "SQLServer")
             {
@@ -164,6 +166,15 @@ namespace SoldeVex.PriveBex.Business.PMS
             ret = _dbUtil.ExecuteToDictionary(param, ref outParam, sql, ref sqlMessage);
             return ret;
         }
+        // A caller's condition, alias.Field = 'value', with its value bound as a parameter.
+        private static string BindCondition(string condition, List<DbParameter> param)
+        {
+            Match match = Regex.Match(condition, @"^\s*([\w.]+)\s*=\s*'((?:[^']|'')*)'\s*$");
+            if (!match.Success) throw new ArgumentException("Not a condition of the form alias.Field = 'value': " + condition);
+            string name = "@c" + param.Count;
+            param.Add(new DbParameter() { ParameterName = name, Value = match.Groups[2].Value.Replace("''", "'") });
+            return match.Groups[1].Value + " = " + name;
+        }
         public List<string> getListTableRef(string _appraisal_type,string _empid)
         {
             List<string> retval = new List<string>();
@@ -189,7 +200,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             Dictionary<string, object> empInfo = db.GetData("PHRPA0002", wheres).FirstOrDefault();
             string pos = (string)empInfo["Position"];
 
-            if (pos != "" || pos != null)
+            if (pos != "" && pos != null)
             {
                 wheres.Clear();
                 wheres.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = pos });
@@ -211,7 +222,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         wheres.Add(new WhereClause() { FieldName = "ObjectClass", Operator = WhereClauseOperator.Equal, TargetValue = "P" });
                         wheres.Add(new WhereClause() { FieldName = "RelationshipClass", Operator = WhereClauseOperator.Equal, TargetValue = "J" });
                         Dictionary<string, object> dataOMJob = db.GetData("PHROM0002", wheres).FirstOrDefault();
-                        job = (string)dataOMJob["RelationshipObject"];
+                        if (dataOMJob != null) job = (string)dataOMJob["RelationshipObject"];
                     }
                 }
             }
@@ -265,6 +276,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             }
             catch (Exception ex)
             {
+                result.success = false;
                 msg.type = MessageType.Error;
                 msg.text = ex.Message;
                 result.message = msg;
@@ -375,6 +387,8 @@ namespace SoldeVex.PriveBex.Business.PMS
 
             try
             {
+                ((DatabaseBase)db).EnableTransaction = true;
+                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
                 msg = saveData("PHRPA0047", saveRows, Action, _Token);
 
                 // Save header
@@ -382,6 +396,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 {
                     result.success = false;
                     result.message = msg;
+                    ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                     return result;
                 }
                 
@@ -421,9 +436,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                         return result;
                     }
                 }
+                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
             }
             catch(Exception ex)
             {
+                result.success = false;
                 msg.type = MessageType.Error;
                 msg.text = ex.Message;
                 result.message = msg;
@@ -574,8 +591,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                         foreach (Dictionary<string, object> fromDB in items)
                         {
                             string seq = fromDB["Sequence"].ToString();
-                            string headerSeq = fromDB["SequenceSubKPI"].ToString();
-                            Int32 count = detail.Where(x => x["Sequence"].ToString() == seq && x["SequenceSubKPI"].ToString() == headerSeq).Count();
+                            string headerSeq = tableName == "PHRPA0049" ? fromDB["SequenceSubKPI"].ToString() : "";
+                            Int32 count = detail.Where(x => x["Sequence"].ToString() == seq && (tableName != "PHRPA0049" || x["SequenceSubKPI"].ToString() == headerSeq)).Count();
                             if (count == 0)
                             {
                                 updateDt.Add(fromDB);
@@ -799,6 +816,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             }
             catch (Exception ex)
             {
+                _msg.type = MessageType.Error;
                 _msg.text = ex.InnerException == null ? ex.Message : ex.InnerException.InnerException == null ? ex.InnerException.Message : ex.InnerException.InnerException.Message;
             }
 
@@ -808,7 +826,7 @@ namespace SoldeVex.PriveBex.Business.PMS
         {
             SolreraMessage msg = new SolreraMessage();
             msg.type = MessageType.Valid;
-            InsertData.Instance.SaveTableData(TableName, data, Action, Token, ref msg);
+            InsertData.Instance.SaveTableData(TableName, data, Action, Token, ref msg, db);
 
             return msg;
         }
@@ -819,7 +837,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             msg.type = MessageType.Valid;
             try
             {
-
+                ((DatabaseBase)db).EnableTransaction = true;
+                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
                 SolreraDataTable dataTable = new SolreraDataTable(db, TableName);
 
                 List<WhereClause> where = new List<WhereClause>();
@@ -878,9 +897,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                 ((List<Dictionary<string, object>>)dataTable.DeleteDataRows).Clear();
                 dataTable.NewDataRows = Data.ToList();
                 dataTable.Save();
+                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
             }
             catch (Exception ex)
             {
+                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                 msg.type = MessageType.Error;
                 msg.text = ex.InnerException == null ? ex.Message : ex.InnerException.InnerException == null ? ex.InnerException.Message : ex.InnerException.InnerException.Message;
             }
@@ -933,12 +954,6 @@ namespace SoldeVex.PriveBex.Business.PMS
             decimal pKPIWeight = new decimal(0);
             decimal pQualWeight = new decimal(0);
 
-            DateTime AppraisalDate = DateConverter.Instance.DateStrDB8ToDatetime(Header["AppraisalDate"].ToString());
-            DateTime dateStart = DateConverter.Instance.DateStrDB8ToDatetime(Header["StartDate"].ToString());
-            DateTime dateEnd = DateConverter.Instance.DateStrDB8ToDatetime(Header["EndDate"].ToString());
-            decimal dtPeriod = TotalMonths(AppraisalDate, dateStart);
-            decimal dtStart = TotalMonths(dateEnd, dateStart);
-
             if (Header.Count() == 0)
             {
                 result.success = false;
@@ -953,6 +968,12 @@ namespace SoldeVex.PriveBex.Business.PMS
                 result.message = msg;
                 return result;
             }
+
+            DateTime AppraisalDate = DateConverter.Instance.DateStrDB8ToDatetime(Header["AppraisalDate"].ToString());
+            DateTime dateStart = DateConverter.Instance.DateStrDB8ToDatetime(Header["StartDate"].ToString());
+            DateTime dateEnd = DateConverter.Instance.DateStrDB8ToDatetime(Header["EndDate"].ToString());
+            decimal dtPeriod = TotalMonths(AppraisalDate, dateStart);
+            decimal dtStart = TotalMonths(dateEnd, dateStart);
 
             //Save Header
             if (Header.ContainsKey("Tablename")) Header.Remove("Tablename");
@@ -1254,6 +1275,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             SolreraResult result = new SolreraResult();
             List<WhereClause> where = new List<WhereClause>();
 
+            result.success = true;
             where.Clear();
             where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = EmployeeID });
             where.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.Equal, TargetValue = StartDate });
@@ -1345,7 +1367,11 @@ namespace SoldeVex.PriveBex.Business.PMS
 
 
             ret = GetQualificationKeyData(TableName, Qualification, Data, ref Message);
-
+            if (Message.type == MessageType.Error)
+            {
+                result.success = false;
+                result.message = Message;
+            }
 
             result.data = JSONHelper.objectToJson(ret);
             return result;
@@ -1454,16 +1480,26 @@ namespace SoldeVex.PriveBex.Business.PMS
                         DataHeader["Sequence"] = nextSeq;
 
                         dt.Add(DataHeader);
+                        ((DatabaseBase)db).EnableTransaction = true;
+                        ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
                         msg = saveData("PHRPA8001", dt, ActionSave.Insert, _Token);
 
                         if (msg.type != MessageType.Valid)
                         {
                             result.success = false;
                             result.message = msg;
+                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                             return result;
                         }
 
-                        SaveTalentAction("PHRPA9045", DataHeader,_Token);
+                        SolreraResult talent = SaveTalentAction("PHRPA9045", DataHeader,_Token);
+                        if (!talent.success)
+                        {
+                            result.success = false;
+                            result.message = talent.message;
+                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                            return result;
+                        }
                         SaveDetailAssessment(DataHeader, DataDetail, user, ref msg);
                         if (msg.type == MessageType.Error)
                         {
@@ -1471,9 +1507,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                             msg.type = MessageType.Error;
                             result.message = msg;
                         }                        
+                        ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
                     }
                     catch(Exception)
                     {
+                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                         result.success = false;
                         msg.type = MessageType.Error;
                         result.message = msg;
@@ -1485,6 +1523,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                          dataTable = new SolreraDataTable(db, "PHRPA8001");                        
                          dt = new List<Dictionary<string, object>>();
                         dt.Add(DataHeader);
+                        ((DatabaseBase)db).EnableTransaction = true;
+                        ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
                         msg = saveData("PHRPA8001", dt, ActionSave.Update, _Token);
 
 
@@ -1492,15 +1532,23 @@ namespace SoldeVex.PriveBex.Business.PMS
                         {
                             result.success = false;
                             result.message = msg;
+                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                         }
                         else
                         {
                             SaveDetailAssessment(DataHeader, DataDetail, user, ref msg);
+                            if (msg.type == MessageType.Error)
+                            {
+                                result.success = false;
+                                result.message = msg;
+                            }
                         }
+                        ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
 
                     }
                     catch(Exception ex)
                     {
+                        result.success = false;
                         msg.type= MessageType.Error;
                         msg.text = ex.Message;
                         result.message = msg;
@@ -1541,6 +1589,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                     }
                     catch (Exception ex)
                     {
+                        result.success = false;
                         msg.type = MessageType.Error;
                         msg.text = ex.Message;
                         result.message = msg;
@@ -1618,7 +1667,7 @@ namespace SoldeVex.PriveBex.Business.PMS
 
                             }
 
-                            decimal total = Math.Round((totalScore / DataQual.Count()), 2);                           
+                            decimal total = Math.Round((totalScore / mainSeq.Count()), 2);                           
 
                             DataHeader["TotalScore"] = total;
                             DataHeader["TableName"] = "8001";
@@ -1652,7 +1701,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             {
                 List<WhereClause> where = new List<WhereClause>();
 
-
+                ((DatabaseBase)db).EnableTransaction = true;
+                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
                 SolreraDataTable dataTable = new SolreraDataTable(db, "PHRPA8002");
                 where.Clear();
                 where.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["StartDate"].ToString() });
@@ -1702,9 +1752,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                 ((List<Dictionary<string, object>>)dataTable.DeleteDataRows).Clear();
                 dataTable.NewDataRows = DataDetail.ToList();
                 dataTable.Save();
+                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
             }
             catch (Exception ex)
             {
+                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
                 Message.type = MessageType.Error;
                 Message.text = ex.InnerException == null ? ex.Message : ex.InnerException.InnerException == null ? ex.InnerException.Message : ex.InnerException.InnerException.Message;
             }

@@ -18,14 +18,15 @@ namespace SoldeVex.PriveBex.Data.Core
         }
 
         // Inserts or updates the rows, setting in them the audit fields that the table has:
-        // CreateBy and CreateDate on insert, ChangeBy and ChangeDate always, for the token's user.
-        public void SaveTableData(string table, List<Dictionary<string, object>> rows, ActionSave action, string token, ref SolreraMessage msg)
+        // CreateBy and CreateDate on insert, ChangeBy and ChangeDate always, for the token's user. They are written through
+        // the caller's database, in its open transaction if it has one.
+        public void SaveTableData(string table, List<Dictionary<string, object>> rows, ActionSave action, string token, ref SolreraMessage msg, IDatabase db)
         {
             try
             {
                 UserData user = UserData.GetByToken(token);
                 string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-                SolreraDataTable dataTable = new SolreraDataTable(DatabaseFactory.Create(), table);
+                SolreraDataTable dataTable = new SolreraDataTable(db, table);
                 List<string> fields = dataTable.FieldStructure.Select(a => a.FieldName).ToList();
                 foreach (Dictionary<string, object> row in rows)
                 {

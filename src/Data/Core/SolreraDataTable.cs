@@ -51,7 +51,7 @@ namespace SoldeVex.PriveBex.Data.Core
             set { this._DeleteDataRows = value; }
         }
 
-        // The deletes, updates, then inserts, in a transaction of its own.
+        // The deletes, updates, then inserts, in a transaction of its own, or in the DbInstance's open one, which commits them.
         public void Save()
         {
             DbInstance database = this._Db.Database;
