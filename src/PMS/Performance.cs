@@ -114,8 +114,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             BusinessEntityID = BindCondition(paramval[0], conditions);
             sqlWhere = BindCondition(paramval[1], conditions);
 
-            FormType = getFormType((string)paramval[2], _db);
-            String AppraisalType = (string)paramval[3];
+            FormType = getFormType(paramval[2], _db);
+            String AppraisalType = paramval[3];
 
             DbParameter[] param = conditions.ToArray();
             DbParameter[] outParam = new DbParameter[] { };
@@ -252,7 +252,7 @@ namespace SoldeVex.PriveBex.Business.PMS
 
             try
             {
-                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                ((DatabaseBase)db).Database.BeginTransaction();
                 where.Clear();
                 where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = EmpID });
                 where.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.Equal, TargetValue = StDate });
@@ -271,7 +271,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 deleteData("PHRPA0049", PA0047.ToList(), ref msg);
                 PA0047 = db.GetData("PHRPA0051", where);
                 deleteData("PHRPA0051", PA0047.ToList(), ref msg);
-                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                ((DatabaseBase)db).Database.CommitTransaction();
 
             }
             catch (Exception ex)
@@ -280,11 +280,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                 msg.type = MessageType.Error;
                 msg.text = ex.Message;
                 result.message = msg;
-                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                ((DatabaseBase)db).Database.RollBackTransaction();
             }
             finally
             {
-                ((DbInstance)((DatabaseBase)db).Database).CloseTransaction();
+                ((DatabaseBase)db).Database.CloseTransaction();
             }
             return (result);
         }
@@ -316,7 +316,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 if (PA0047.Count() > 0)
                 {
                     decimal max = decimal.Parse(PA0047.OrderByDescending(x => x["Sequence"]).First()["Sequence"].ToString());
-                    nextSeq = Convert.ToDecimal(max + 1).ToString();
+                    nextSeq = (max + 1).ToString();
                 }
 
                 decimal totalKPIWeight = 0;
@@ -388,7 +388,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             try
             {
                 ((DatabaseBase)db).EnableTransaction = true;
-                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                ((DatabaseBase)db).Database.BeginTransaction();
                 msg = saveData("PHRPA0047", saveRows, Action, _Token);
 
                 // Save header
@@ -396,7 +396,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 {
                     result.success = false;
                     result.message = msg;
-                    ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                    ((DatabaseBase)db).Database.RollBackTransaction();
                     return result;
                 }
                 
@@ -408,7 +408,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                     {
                         result.success = false;
                         result.message = msg;
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                         return result;
                     }
                 }
@@ -420,7 +420,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                     {
                         result.success = false;
                         result.message = msg;
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                         return result;
                     }
                 }
@@ -432,11 +432,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                     {
                         result.success = false;
                         result.message = msg;
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                         return result;
                     }
                 }
-                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                ((DatabaseBase)db).Database.CommitTransaction();
             }
             catch(Exception ex)
             {
@@ -444,7 +444,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 msg.type = MessageType.Error;
                 msg.text = ex.Message;
                 result.message = msg;
-                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                ((DatabaseBase)db).Database.RollBackTransaction();
             }
 
             return (result);
@@ -838,7 +838,7 @@ namespace SoldeVex.PriveBex.Business.PMS
             try
             {
                 ((DatabaseBase)db).EnableTransaction = true;
-                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                ((DatabaseBase)db).Database.BeginTransaction();
                 SolreraDataTable dataTable = new SolreraDataTable(db, TableName);
 
                 List<WhereClause> where = new List<WhereClause>();
@@ -897,11 +897,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                 ((List<Dictionary<string, object>>)dataTable.DeleteDataRows).Clear();
                 dataTable.NewDataRows = Data.ToList();
                 dataTable.Save();
-                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                ((DatabaseBase)db).Database.CommitTransaction();
             }
             catch (Exception ex)
             {
-                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                ((DatabaseBase)db).Database.RollBackTransaction();
                 msg.type = MessageType.Error;
                 msg.text = ex.InnerException == null ? ex.Message : ex.InnerException.InnerException == null ? ex.InnerException.Message : ex.InnerException.InnerException.Message;
             }
@@ -1470,7 +1470,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                             if (maxSeq.Count() > 0)
                             {
                                 decimal bigestSeq = decimal.Parse(maxSeq.OrderByDescending(x => x["Sequence"]).First()["Sequence"].ToString());
-                                nextSeq = Convert.ToDecimal(++bigestSeq).ToString();
+                                nextSeq = (++bigestSeq).ToString();
                             }
                         }
                         else
@@ -1481,14 +1481,14 @@ namespace SoldeVex.PriveBex.Business.PMS
 
                         dt.Add(DataHeader);
                         ((DatabaseBase)db).EnableTransaction = true;
-                        ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                        ((DatabaseBase)db).Database.BeginTransaction();
                         msg = saveData("PHRPA8001", dt, ActionSave.Insert, _Token);
 
                         if (msg.type != MessageType.Valid)
                         {
                             result.success = false;
                             result.message = msg;
-                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                            ((DatabaseBase)db).Database.RollBackTransaction();
                             return result;
                         }
 
@@ -1497,7 +1497,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         {
                             result.success = false;
                             result.message = talent.message;
-                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                            ((DatabaseBase)db).Database.RollBackTransaction();
                             return result;
                         }
                         SaveDetailAssessment(DataHeader, DataDetail, user, ref msg);
@@ -1507,11 +1507,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                             msg.type = MessageType.Error;
                             result.message = msg;
                         }                        
-                        ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                        ((DatabaseBase)db).Database.CommitTransaction();
                     }
                     catch(Exception)
                     {
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                         result.success = false;
                         msg.type = MessageType.Error;
                         result.message = msg;
@@ -1524,7 +1524,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                          dt = new List<Dictionary<string, object>>();
                         dt.Add(DataHeader);
                         ((DatabaseBase)db).EnableTransaction = true;
-                        ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                        ((DatabaseBase)db).Database.BeginTransaction();
                         msg = saveData("PHRPA8001", dt, ActionSave.Update, _Token);
 
 
@@ -1532,7 +1532,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         {
                             result.success = false;
                             result.message = msg;
-                            ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                            ((DatabaseBase)db).Database.RollBackTransaction();
                         }
                         else
                         {
@@ -1543,7 +1543,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 result.message = msg;
                             }
                         }
-                        ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                        ((DatabaseBase)db).Database.CommitTransaction();
 
                     }
                     catch(Exception ex)
@@ -1552,7 +1552,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         msg.type= MessageType.Error;
                         msg.text = ex.Message;
                         result.message = msg;
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                     }                
                     break;
                 case "3":
@@ -1565,7 +1565,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EndDate"].ToString() });
                         where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EmployeeID"].ToString() });
                         where.Add(new WhereClause() { FieldName = "Sequence", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["Sequence"].ToString() });
-                        ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                        ((DatabaseBase)db).Database.BeginTransaction();
                         IEnumerable<Dictionary<string, object>> PA0047 = db.GetData("PHRPA8001", where);
                         deleteData("PHRPA8001", PA0047.ToList(), ref msg);
 
@@ -1584,7 +1584,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                             IEnumerable<Dictionary<string, object>> PA0048 = db.GetData("PHRPA8002", where);
                             deleteData("PHRPA8002", PA0048.ToList(), ref msg);
                         }
-                        ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                        ((DatabaseBase)db).Database.CommitTransaction();
 
                     }
                     catch (Exception ex)
@@ -1593,11 +1593,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                         msg.type = MessageType.Error;
                         msg.text = ex.Message;
                         result.message = msg;
-                        ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                        ((DatabaseBase)db).Database.RollBackTransaction();
                     }
                     finally
                     {
-                        ((DbInstance)((DatabaseBase)db).Database).CloseTransaction();
+                        ((DatabaseBase)db).Database.CloseTransaction();
                     }                    
                     break;
                 default:
@@ -1702,7 +1702,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 List<WhereClause> where = new List<WhereClause>();
 
                 ((DatabaseBase)db).EnableTransaction = true;
-                ((DbInstance)((DatabaseBase)db).Database).BeginTransaction();
+                ((DatabaseBase)db).Database.BeginTransaction();
                 SolreraDataTable dataTable = new SolreraDataTable(db, "PHRPA8002");
                 where.Clear();
                 where.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["StartDate"].ToString() });
@@ -1752,11 +1752,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                 ((List<Dictionary<string, object>>)dataTable.DeleteDataRows).Clear();
                 dataTable.NewDataRows = DataDetail.ToList();
                 dataTable.Save();
-                ((DbInstance)((DatabaseBase)db).Database).CommitTransaction();
+                ((DatabaseBase)db).Database.CommitTransaction();
             }
             catch (Exception ex)
             {
-                ((DbInstance)((DatabaseBase)db).Database).RollBackTransaction();
+                ((DatabaseBase)db).Database.RollBackTransaction();
                 Message.type = MessageType.Error;
                 Message.text = ex.InnerException == null ? ex.Message : ex.InnerException.InnerException == null ? ex.InnerException.Message : ex.InnerException.InnerException.Message;
             }
@@ -2428,7 +2428,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                     if (maxSeq.Count() > 0)
                     {
                         decimal bigestSeq = decimal.Parse(maxSeq.OrderByDescending(x => x["Sequence"]).First()["Sequence"].ToString());
-                        nextSeq = Convert.ToDecimal(++bigestSeq).ToString();
+                        nextSeq = (++bigestSeq).ToString();
                     }
                 }
                 else
