@@ -951,8 +951,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             result.success = true;
             msg.type = MessageType.Valid;
             UserData u = UserData.GetByToken(Token);
-            decimal pKPIWeight = new decimal(0);
-            decimal pQualWeight = new decimal(0);
+            decimal pKPIWeight = 0;
+            decimal pQualWeight = 0;
 
             if (Header.Count() == 0)
             {
@@ -982,8 +982,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             foreach (Dictionary<string,object> row in Appraiser)
             {
                 Dictionary<string, object> apprdata = row;
-                decimal pKPIWeitgth = new decimal(0);
-                decimal pQualWeitgth = new decimal(0);
+                decimal pKPIWeitgth = 0;
+                decimal pQualWeitgth = 0;
                 decimal.TryParse( apprdata["KPIWeight"].ToString(),out pKPIWeitgth);
                 decimal.TryParse(apprdata["QualificationWeight"].ToString(),out pQualWeitgth);
                 pKPIWeight += pKPIWeitgth;
@@ -1010,35 +1010,35 @@ namespace SoldeVex.PriveBex.Business.PMS
                             }
                         }
 
-                        decimal totalKPI = new decimal(0);
-                        decimal totalSubKPI = new decimal(0);
+                        decimal totalKPI = 0;
+                        decimal totalSubKPI = 0;
 
                         var mainKpi = DataKPI.Where(x=>x["IsSubKPI"].ToString() == "0");
                         foreach (Dictionary<string, object> rowKPI in mainKpi)
                         {
                             Dictionary<string, object> kpi = rowKPI;
                             kpi["Tablename"] = "0049";
-                            decimal mainKpiWeight = new decimal(0);
+                            decimal mainKpiWeight = 0;
                             decimal.TryParse(kpi["Weight"].ToString(), out mainKpiWeight);
                                 totalKPI += mainKpiWeight;
 
-                            decimal score1 = new decimal(0);
-                            decimal score2 = new decimal(0);
-                            decimal score3 = new decimal(0);
-                            decimal score4 = new decimal(0);
-                            decimal score5 = new decimal(0);
+                            decimal score1 = 0;
+                            decimal score2 = 0;
+                            decimal score3 = 0;
+                            decimal score4 = 0;
+                            decimal score5 = 0;
                             decimal.TryParse(kpi["App1Value"].ToString(), out score1);
                             decimal.TryParse(kpi["App2Value"].ToString(), out score2);
                             decimal.TryParse(kpi["App3Value"].ToString(), out score3);
                             decimal.TryParse(kpi["App4Value"].ToString(), out score4);
                             decimal.TryParse(kpi["App5Value"].ToString(), out score5);
-                            decimal kpiScore=new decimal(0);
+                            decimal kpiScore = 0;
                             foreach (Dictionary<string, object> appraiser in Appraiser)
                             {
                                 Dictionary<string, object> data = appraiser;
-                                decimal currentScore = new decimal(0);
+                                decimal currentScore = 0;
 
-                                decimal appraiserWeight = new decimal(0);
+                                decimal appraiserWeight = 0;
                                 decimal.TryParse(data["KPIWeight"].ToString(), out appraiserWeight);
 
 
@@ -1072,7 +1072,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 kpiScore += currentScore;
                             }
                             kpi["AppraiserScore"] = kpiScore;
-                            decimal totalWeittress = new decimal(0);
+                            decimal totalWeittress = 0;
                              totalWeittress = kpiScore * (mainKpiWeight / 100);
                             kpi["WeightedScore"] = totalWeittress;
                             totalSubKPI += totalWeittress;
@@ -1105,33 +1105,33 @@ namespace SoldeVex.PriveBex.Business.PMS
                             }
                         }
 
-                        decimal totalQual = new decimal(0);
-                        decimal totalIndicator = new decimal(0);
+                        decimal totalQual = 0;
+                        decimal totalIndicator = 0;
                         foreach (Dictionary<string, object> rowQual in DataQual)
                         {
                             Dictionary<string, object> qualification = rowQual;
                             qualification["Tablename"] = "0051";
-                            decimal totalQualWeight = new decimal(0);
+                            decimal totalQualWeight = 0;
                             decimal.TryParse(qualification["Weight"].ToString(), out totalQualWeight);
 
                             totalQual += totalQualWeight;
-                            decimal score1 = new decimal(0);
-                            decimal score2 = new decimal(0);
-                            decimal score3 = new decimal(0);
-                            decimal score4 = new decimal(0);
-                            decimal score5 = new decimal(0);
+                            decimal score1 = 0;
+                            decimal score2 = 0;
+                            decimal score3 = 0;
+                            decimal score4 = 0;
+                            decimal score5 = 0;
                             decimal.TryParse(qualification["App1Level"].ToString(), out score1);
                             decimal.TryParse(qualification["App2Level"].ToString(), out score2);
                             decimal.TryParse(qualification["App3Level"].ToString(), out score3);
                             decimal.TryParse(qualification["App4Level"].ToString(), out score4);
                             decimal.TryParse(qualification["App5Level"].ToString(), out score5);
-                            decimal qualificationScore = new decimal(0);
+                            decimal qualificationScore = 0;
                             foreach (Dictionary<string, object> appraiser in Appraiser)
                             {
                                 Dictionary<string, object> data = appraiser;
-                                decimal currentScore = new decimal(0);
+                                decimal currentScore = 0;
 
-                                decimal appraiserWeight = new decimal(0);
+                                decimal appraiserWeight = 0;
                                 decimal.TryParse(data["QualificationWeight"].ToString(), out appraiserWeight);
 
                                 if (data["AppraiserNo"].ToString() == "App1")
@@ -1163,7 +1163,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 qualificationScore += currentScore;
                             }
                             qualification["AppraiserScore"] = qualificationScore;
-                            decimal totalWeittress = new decimal(0);
+                            decimal totalWeittress = 0;
                             totalWeittress = qualificationScore * (totalQualWeight / 100);
                             qualification["WeightedScore"] = totalWeittress;
                             totalIndicator += totalWeittress;
@@ -1180,8 +1180,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                     }
                 }
 
-                decimal paramKPIWeight = new decimal(0);
-                decimal paramQualWeight = new decimal(0);
+                decimal paramKPIWeight = 0;
+                decimal paramQualWeight = 0;
 
                 where.Clear();
                 where.Add(new WhereClause() { FieldName = "Parameter", Operator = WhereClauseOperator.Equal, TargetValue = "WEIGHTPMS" });
@@ -1196,10 +1196,10 @@ namespace SoldeVex.PriveBex.Business.PMS
                 Header["KPITotalWeight"] = paramKPIWeight;
                 Header["QualTotalWeight"] = paramQualWeight;
 
-                decimal totKPIScore = new decimal(0);
-                decimal totQualScore = new decimal(0);
-                decimal totkpiCal = new decimal(0);
-                decimal totQualCal = new decimal(0);
+                decimal totKPIScore = 0;
+                decimal totQualScore = 0;
+                decimal totkpiCal = 0;
+                decimal totQualCal = 0;
                 if(Header.ContainsKey("KPIFinalScore"))decimal.TryParse(Header["KPIFinalScore"].ToString(), out totKPIScore);
                 if(Header.ContainsKey("QualFinalScore"))decimal.TryParse(Header["QualFinalScore"].ToString(), out totQualScore);
 
@@ -1212,7 +1212,7 @@ namespace SoldeVex.PriveBex.Business.PMS
 
                 decimal PerformanceScore = totkpiCal + totQualCal;
                 Header["CalculatedScore"] = PerformanceScore;
-                decimal adjustedScore = new decimal(0);
+                decimal adjustedScore = 0;
                 string adjustedIndex = string.Empty;
                 if (Header.ContainsKey("AdjustedScore")) decimal.TryParse(Header["AdjustedScore"].ToString(), out adjustedScore);
                 if (Header.ContainsKey("AdjustedIndex")) adjustedIndex = Convert.ToString(Header["AdjustedIndex"]);
@@ -1639,12 +1639,12 @@ namespace SoldeVex.PriveBex.Business.PMS
                         if (mainSeq.Count() > 0)
                         {
 
-                            decimal totalScore = new decimal(0);
+                            decimal totalScore = 0;
 
                             foreach (Dictionary<string, object> row in mainSeq)
                             {
                                 row["TableName"] = "8002";
-                                decimal Score = new decimal(0);
+                                decimal Score = 0;
                                 string appScore = string.Empty;
                                 IEnumerable<Dictionary<string, object>> detailSeq = DataQual.Where(x=>x["QualificationID"].ToString()==
                                     row["QualificationID"].ToString() && x["Sequence"].ToString() ==
@@ -1653,14 +1653,14 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 {
                                     details["TableName"] = "8002";
                                     appScore=details["Appraiser"].ToString();
-                                    decimal tmp=new decimal(0);
+                                    decimal tmp = 0;
                                     decimal.TryParse(appScore, out tmp);
                                     Score += tmp;
                                 }
                                 row["Score"] = Score;
-                                decimal weight=new decimal(0);
+                                decimal weight = 0;
                                 decimal.TryParse(row["Weight"].ToString(), out weight);
-                                decimal appScoreTot=new decimal(0);
+                                decimal appScoreTot = 0;
                                 decimal.TryParse(row["Appraiser"].ToString(), out appScoreTot);
                                 row["Score"] = Math.Round(appScoreTot * weight, 2);
                                 totalScore += (appScoreTot * weight);
