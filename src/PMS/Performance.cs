@@ -39,7 +39,7 @@ namespace SoldeVex.PriveBex.Business.PMS
 
         public string getFormType(string _empid, IDatabase dbAccess)
         {
-            string _formtype=string.Empty;
+            string job=string.Empty;
             string formType = "";
             List<WhereClause> where = new List<WhereClause>();
             string dateStr = DateConverter.Instance.DatetimeToDateStrDB8(DateTime.Now);
@@ -63,8 +63,8 @@ namespace SoldeVex.PriveBex.Business.PMS
             Dictionary<string, object> empInfo = dbAccess.GetData("PHRPA0002", where).FirstOrDefault();
             if (empInfo != null)
             {
-                _formtype = (string)empInfo["Job"];
-                if (_formtype == "" || _formtype == null)
+                job = (string)empInfo["Job"];
+                if (job == "" || job == null)
                 {
                     string pos = (string)empInfo["Position"];
                     where.Clear();
@@ -77,11 +77,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                     Dictionary<string, object> jobInfo = dbAccess.GetData("PHROM0002", where).FirstOrDefault();
                     if (jobInfo != null)
                     {
-                        _formtype = jobInfo["RelationshipObject"].ToString();
-                        if (_formtype != "" && _formtype != null)
+                        job = jobInfo["RelationshipObject"].ToString();
+                        if (job != "" && job != null)
                         {
                             where.Clear();
-                            where.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = _formtype });
+                            where.Add(new WhereClause() { FieldName = "ObjectID", Operator = WhereClauseOperator.Equal, TargetValue = job });
                             where.Add(new WhereClause() { FieldName = "ObjectClass", Operator = WhereClauseOperator.Equal, TargetValue = "J" });
                             where.Add(new WhereClause() { FieldName = "StartDate", Operator = WhereClauseOperator.LessEqual, TargetValue = dateStr });
                             where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.GreaterEqual, TargetValue = dateStr });
@@ -259,18 +259,18 @@ namespace SoldeVex.PriveBex.Business.PMS
                 where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = EnDate });
                 where.Add(new WhereClause() { FieldName = "AppraisalType", Operator = WhereClauseOperator.Equal, TargetValue = AppType });
                 where.Add(new WhereClause() { FieldName = "Sequence", Operator = WhereClauseOperator.Equal, TargetValue = Seq });
-                IEnumerable<Dictionary<string, object>> PA0047 = db.GetData("PHRPA0047", where);
-                deleteData("PHRPA0047", PA0047.ToList(), ref msg);
+                IEnumerable<Dictionary<string, object>> rows = db.GetData("PHRPA0047", where);
+                deleteData("PHRPA0047", rows.ToList(), ref msg);
                 where.Clear();
                 where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = EmpID });
                 where.Add(new WhereClause() { FieldName = "AppraisalType", Operator = WhereClauseOperator.Equal, TargetValue = AppType });
                 where.Add(new WhereClause() { FieldName = "HeaderSequence", Operator = WhereClauseOperator.Equal, TargetValue = Seq });
-                PA0047 = db.GetData("PHRPA0048", where);
-                deleteData("PHRPA0048", PA0047.ToList(), ref msg);
-                PA0047 = db.GetData("PHRPA0049", where);
-                deleteData("PHRPA0049", PA0047.ToList(), ref msg);
-                PA0047 = db.GetData("PHRPA0051", where);
-                deleteData("PHRPA0051", PA0047.ToList(), ref msg);
+                rows = db.GetData("PHRPA0048", where);
+                deleteData("PHRPA0048", rows.ToList(), ref msg);
+                rows = db.GetData("PHRPA0049", where);
+                deleteData("PHRPA0049", rows.ToList(), ref msg);
+                rows = db.GetData("PHRPA0051", where);
+                deleteData("PHRPA0051", rows.ToList(), ref msg);
                 ((DatabaseBase)db).Database.CommitTransaction();
 
             }
@@ -532,7 +532,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                 if (detail.Count() > 0)
                 {
                     List<Dictionary<string, object>> insertDt = new List<Dictionary<string, object>>();
-                    List<Dictionary<string, object>> updateDt = new List<Dictionary<string, object>>();
+                    List<Dictionary<string, object>> deleteDt = new List<Dictionary<string, object>>();
 
                     List<WhereClause> where = new List<WhereClause>();
 
@@ -574,8 +574,8 @@ namespace SoldeVex.PriveBex.Business.PMS
 
                         if (tableName == "PHRPA0049")
                         {
-                            string headerSeq = rowKPI["SequenceSubKPI"].ToString();
-                            count = items.Where(x => x["Sequence"].ToString() == seq && x["SequenceSubKPI"].ToString() == headerSeq).Count();
+                            string subSeq = rowKPI["SequenceSubKPI"].ToString();
+                            count = items.Where(x => x["Sequence"].ToString() == seq && x["SequenceSubKPI"].ToString() == subSeq).Count();
                         }
                         else
                             count = items.Where(x => x["Sequence"].ToString() == seq).Count();
@@ -591,16 +591,16 @@ namespace SoldeVex.PriveBex.Business.PMS
                         foreach (Dictionary<string, object> fromDB in items)
                         {
                             string seq = fromDB["Sequence"].ToString();
-                            string headerSeq = tableName == "PHRPA0049" ? fromDB["SequenceSubKPI"].ToString() : "";
-                            Int32 count = detail.Where(x => x["Sequence"].ToString() == seq && (tableName != "PHRPA0049" || x["SequenceSubKPI"].ToString() == headerSeq)).Count();
+                            string subSeq = tableName == "PHRPA0049" ? fromDB["SequenceSubKPI"].ToString() : "";
+                            Int32 count = detail.Where(x => x["Sequence"].ToString() == seq && (tableName != "PHRPA0049" || x["SequenceSubKPI"].ToString() == subSeq)).Count();
                             if (count == 0)
                             {
-                                updateDt.Add(fromDB);
+                                deleteDt.Add(fromDB);
                             }
                         }
 
                     }
-                    if (updateDt.Count() > 0)
+                    if (deleteDt.Count() > 0)
                     {
                         if (dataTable.DeleteDataRows != null)
                         {
@@ -614,7 +614,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         {
                             ((List<Dictionary<string, object>>)dataTable.NewDataRows).Clear();
                         }
-                        dataTable.DeleteDataRows = updateDt.ToList();
+                        dataTable.DeleteDataRows = deleteDt.ToList();
                         dataTable.SaveNonCommit();
                     }
 
@@ -979,15 +979,14 @@ namespace SoldeVex.PriveBex.Business.PMS
             if (Header.ContainsKey("Tablename")) Header.Remove("Tablename");
             Header.Add("Tablename", "0047");
 
-            foreach (Dictionary<string,object> row in Appraiser)
+            foreach (Dictionary<string,object> apprdata in Appraiser)
             {
-                Dictionary<string, object> apprdata = row;
-                decimal pKPIWeitgth = 0;
-                decimal pQualWeitgth = 0;
-                decimal.TryParse( apprdata["KPIWeight"].ToString(),out pKPIWeitgth);
-                decimal.TryParse(apprdata["QualificationWeight"].ToString(),out pQualWeitgth);
-                pKPIWeight += pKPIWeitgth;
-                pQualWeight += pQualWeitgth;
+                decimal appraiserKPIWeight = 0;
+                decimal appraiserQualWeight = 0;
+                decimal.TryParse( apprdata["KPIWeight"].ToString(),out appraiserKPIWeight);
+                decimal.TryParse(apprdata["QualificationWeight"].ToString(),out appraiserQualWeight);
+                pKPIWeight += appraiserKPIWeight;
+                pQualWeight += appraiserQualWeight;
                 apprdata["Tablename"] = "0048";
             }
 
@@ -1001,12 +1000,10 @@ namespace SoldeVex.PriveBex.Business.PMS
                         IEnumerable<string> tablePA0049 = PA0049.Select(a => a.FieldName);
                         foreach (Dictionary<string, object> rowKPI in DataKPI)
                         {
-                            Dictionary<string, object> removeRow49 = rowKPI;
                             List<string> x = rowKPI.Keys.Except(tablePA0049).ToList();
                             foreach (string s in x)
                             {
-                                string strTMP = s;
-                                removeRow49.Remove(strTMP);
+                                rowKPI.Remove(s);
                             }
                         }
 
@@ -1014,9 +1011,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                         decimal totalSubKPI = 0;
 
                         var mainKpi = DataKPI.Where(x=>x["IsSubKPI"].ToString() == "0");
-                        foreach (Dictionary<string, object> rowKPI in mainKpi)
+                        foreach (Dictionary<string, object> kpi in mainKpi)
                         {
-                            Dictionary<string, object> kpi = rowKPI;
                             kpi["Tablename"] = "0049";
                             decimal mainKpiWeight = 0;
                             decimal.TryParse(kpi["Weight"].ToString(), out mainKpiWeight);
@@ -1033,9 +1029,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                             decimal.TryParse(kpi["App4Value"].ToString(), out score4);
                             decimal.TryParse(kpi["App5Value"].ToString(), out score5);
                             decimal kpiScore = 0;
-                            foreach (Dictionary<string, object> appraiser in Appraiser)
+                            foreach (Dictionary<string, object> data in Appraiser)
                             {
-                                Dictionary<string, object> data = appraiser;
                                 decimal currentScore = 0;
 
                                 decimal appraiserWeight = 0;
@@ -1072,10 +1067,9 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 kpiScore += currentScore;
                             }
                             kpi["AppraiserScore"] = kpiScore;
-                            decimal totalWeittress = 0;
-                             totalWeittress = kpiScore * (mainKpiWeight / 100);
-                            kpi["WeightedScore"] = totalWeittress;
-                            totalSubKPI += totalWeittress;
+                            decimal weightedScore = kpiScore * (mainKpiWeight / 100);
+                            kpi["WeightedScore"] = weightedScore;
+                            totalSubKPI += weightedScore;
                         }
 
                         if (Header.ContainsKey("KPIFinalScore")) Header.Remove("KPIFinalScore");
@@ -1094,27 +1088,24 @@ namespace SoldeVex.PriveBex.Business.PMS
                     {
                         List<TableStructure> PA0051 = db.GetTableStructure("PHRPA0051").ToList();
                         IEnumerable<string> tablePA0051 = PA0051.Select(a => a.FieldName);
-                        foreach (Dictionary<string, object> rowKPI in DataQual)
+                        foreach (Dictionary<string, object> rowQual in DataQual)
                         {
-                            Dictionary<string, object> removeRow51 = rowKPI;
-                            List<string> x = rowKPI.Keys.Except(tablePA0051).ToList();
+                            List<string> x = rowQual.Keys.Except(tablePA0051).ToList();
                             foreach (string s in x)
                             {
-                                string strTMP = s;
-                                removeRow51.Remove(strTMP);
+                                rowQual.Remove(s);
                             }
                         }
 
                         decimal totalQual = 0;
                         decimal totalIndicator = 0;
-                        foreach (Dictionary<string, object> rowQual in DataQual)
+                        foreach (Dictionary<string, object> qualification in DataQual)
                         {
-                            Dictionary<string, object> qualification = rowQual;
                             qualification["Tablename"] = "0051";
-                            decimal totalQualWeight = 0;
-                            decimal.TryParse(qualification["Weight"].ToString(), out totalQualWeight);
+                            decimal qualificationWeight = 0;
+                            decimal.TryParse(qualification["Weight"].ToString(), out qualificationWeight);
 
-                            totalQual += totalQualWeight;
+                            totalQual += qualificationWeight;
                             decimal score1 = 0;
                             decimal score2 = 0;
                             decimal score3 = 0;
@@ -1126,9 +1117,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                             decimal.TryParse(qualification["App4Level"].ToString(), out score4);
                             decimal.TryParse(qualification["App5Level"].ToString(), out score5);
                             decimal qualificationScore = 0;
-                            foreach (Dictionary<string, object> appraiser in Appraiser)
+                            foreach (Dictionary<string, object> data in Appraiser)
                             {
-                                Dictionary<string, object> data = appraiser;
                                 decimal currentScore = 0;
 
                                 decimal appraiserWeight = 0;
@@ -1163,10 +1153,9 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 qualificationScore += currentScore;
                             }
                             qualification["AppraiserScore"] = qualificationScore;
-                            decimal totalWeittress = 0;
-                            totalWeittress = qualificationScore * (totalQualWeight / 100);
-                            qualification["WeightedScore"] = totalWeittress;
-                            totalIndicator += totalWeittress;
+                            decimal weightedScore = qualificationScore * (qualificationWeight / 100);
+                            qualification["WeightedScore"] = weightedScore;
+                            totalIndicator += weightedScore;
                         }
 
 
@@ -1323,11 +1312,11 @@ namespace SoldeVex.PriveBex.Business.PMS
                     where.Add(new WhereClause() { FieldName = "AppraisalType", Operator = WhereClauseOperator.Equal, TargetValue = "G" });
                     where.Add(new WhereClause() { FieldName = "HeaderSequence", Operator = WhereClauseOperator.Equal, TargetValue = grd["Sequence"].ToString() });
                     where.Add(new WhereClause() { FieldName = "IsSubKPI", Operator = WhereClauseOperator.NotEqual, TargetValue = "1" });
-                    IEnumerable<Dictionary<string, object>> pa0048 = db.GetData("PHRPA0049", where);
+                    IEnumerable<Dictionary<string, object>> pa0049 = db.GetData("PHRPA0049", where);
 
-                    if (pa0048.Count() > 0)
+                    if (pa0049.Count() > 0)
                     {
-                        foreach (Dictionary<string, object> row in pa0048)
+                        foreach (Dictionary<string, object> row in pa0049)
                         {
                             where.Clear();
                             where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = EmployeeID });
@@ -1344,7 +1333,7 @@ namespace SoldeVex.PriveBex.Business.PMS
                         }
                     }
 
-                    result.data = JSONHelper.objectToJson(pa0048);
+                    result.data = JSONHelper.objectToJson(pa0049);
                 }
             }
             catch(Exception)
@@ -1566,8 +1555,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                         where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EmployeeID"].ToString() });
                         where.Add(new WhereClause() { FieldName = "Sequence", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["Sequence"].ToString() });
                         ((DatabaseBase)db).Database.BeginTransaction();
-                        IEnumerable<Dictionary<string, object>> PA0047 = db.GetData("PHRPA8001", where);
-                        deleteData("PHRPA8001", PA0047.ToList(), ref msg);
+                        IEnumerable<Dictionary<string, object>> PA8001 = db.GetData("PHRPA8001", where);
+                        deleteData("PHRPA8001", PA8001.ToList(), ref msg);
 
                         if (msg.type != MessageType.Valid)
                         {
@@ -1581,8 +1570,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                             where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EndDate"].ToString() });
                             where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EmployeeID"].ToString() });
                             where.Add(new WhereClause() { FieldName = "HeaderSequence", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["Sequence"].ToString() });
-                            IEnumerable<Dictionary<string, object>> PA0048 = db.GetData("PHRPA8002", where);
-                            deleteData("PHRPA8002", PA0048.ToList(), ref msg);
+                            IEnumerable<Dictionary<string, object>> PA8002 = db.GetData("PHRPA8002", where);
+                            deleteData("PHRPA8002", PA8002.ToList(), ref msg);
                         }
                         ((DatabaseBase)db).Database.CommitTransaction();
 
@@ -1621,10 +1610,10 @@ namespace SoldeVex.PriveBex.Business.PMS
                     if (DataQual.Count() > 0)
                     {
                         List<TableStructure> stru = db.GetTableStructure("PHRPA8002").ToList();
-                        IEnumerable<string> table2 = stru.Select(a => a.FieldName);
+                        IEnumerable<string> tablePA8002 = stru.Select(a => a.FieldName);
                         foreach (Dictionary<string, object> row in DataQual)
                         {
-                            List<string> x = row.Keys.Except(table2).ToList();
+                            List<string> x = row.Keys.Except(tablePA8002).ToList();
                             foreach (string s in x)
                             {
                                 row.Remove(s);
@@ -1709,10 +1698,10 @@ namespace SoldeVex.PriveBex.Business.PMS
                 where.Add(new WhereClause() { FieldName = "EndDate", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EndDate"].ToString() });
                 where.Add(new WhereClause() { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["EmployeeID"].ToString() });
                 where.Add(new WhereClause() { FieldName = "HeaderSequence", Operator = WhereClauseOperator.Equal, TargetValue = DataHeader["Sequence"].ToString() });
-                IEnumerable<Dictionary<string, object>> PA0048 = db.GetData("PHRPA8002", where);
+                IEnumerable<Dictionary<string, object>> PA8002 = db.GetData("PHRPA8002", where);
 
                 dataTable.FieldStructure = db.GetTableStructure("PHRPA8002").ToList();
-                dataTable.DeleteDataRows = PA0048.ToList();
+                dataTable.DeleteDataRows = PA8002.ToList();
                 dataTable.Save();
 
                 List<TableStructure> stru = dataTable.FieldStructure = db.GetTableStructure("PHRPA8002").ToList();
@@ -1950,9 +1939,9 @@ namespace SoldeVex.PriveBex.Business.PMS
                     EmployeeObject = EmployeeObject.Where(a => a["StartDate"].ToString().CompareTo(StartDate) <= 0 && a["EndDate"].ToString().CompareTo(EndDate) >= 0);
                     if (EmployeeObject.Count() > 0)
                     {
-                        Dictionary<string, object> qKPI = EmployeeObject.FirstOrDefault();
-                        string Position= qKPI["Position"].ToString();
-                        string Job= qKPI["Job"].ToString();
+                        Dictionary<string, object> employee = EmployeeObject.FirstOrDefault();
+                        string Position= employee["Position"].ToString();
+                        string Job= employee["Job"].ToString();
                         string Appraisal = string.Empty;
                         if (!string.IsNullOrEmpty(Position))
                         {
@@ -1966,9 +1955,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 if (QualPosition.Count() > 0)
                                 {
                                     int i = 1;
-                                    foreach (Dictionary<string, object> QualKey in QualPosition)
+                                    foreach (Dictionary<string, object> qKey in QualPosition)
                                     {
-                                        Dictionary<string, object> qKey = QualKey;
                                         string Qualification = qKey["Qualification"].ToString();
                                         Dictionary<string, object> data = new Dictionary<string, object>();
                                         data.Add("EmployeeID", EmployeeID);
@@ -2004,9 +1992,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 if (QualJ.Count() > 0)
                                 {
                                     int i = 1;
-                                    foreach (Dictionary<string, object> QualKey in QualJ)
+                                    foreach (Dictionary<string, object> qKey in QualJ)
                                     {
-                                        Dictionary<string, object> qKey = QualKey;
                                         string Qualification = qKey["Qualification"].ToString();
                                         Dictionary<string, object> data = new Dictionary<string, object>();
                                         data.Add("EmployeeID", EmployeeID);
@@ -2064,9 +2051,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                         if (QualAP.Count() > 0)
                                         {
                                             int i = 1;
-                                            foreach (Dictionary<string, object> QualKey in QualAP)
+                                            foreach (Dictionary<string, object> qKey in QualAP)
                                             {
-                                                Dictionary<string, object> qKey = QualKey;
                                                 string Qualification = qKey["Qualification"].ToString();
                                                 Dictionary<string, object> data = new Dictionary<string, object>();
                                                 data.Add("EmployeeID", EmployeeID);
@@ -2133,9 +2119,9 @@ namespace SoldeVex.PriveBex.Business.PMS
                     EmployeeObject = EmployeeObject.Where(a => a["StartDate"].ToString().CompareTo(StartDate) <= 0 && a["EndDate"].ToString().CompareTo(EndDate) >= 0);
                     if (EmployeeObject.Count() > 0)
                     {
-                        Dictionary<string, object> qKPI = EmployeeObject.FirstOrDefault();
-                        string Position= qKPI["Position"].ToString();
-                        string Job= qKPI["Job"].ToString();
+                        Dictionary<string, object> employee = EmployeeObject.FirstOrDefault();
+                        string Position= employee["Position"].ToString();
+                        string Job= employee["Job"].ToString();
                         string Appraisal = string.Empty;
                         if (!string.IsNullOrEmpty(Position))
                         {
@@ -2149,9 +2135,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 if (KPIPosition.Count() > 0)
                                 {
                                     int i = 1;
-                                    foreach (Dictionary<string, object> KPIKey in KPIPosition)
+                                    foreach (Dictionary<string, object> qKey in KPIPosition)
                                     {
-                                        Dictionary<string, object> qKey = KPIKey;
                                         string KPI = qKey["KPI"].ToString();
                                         Dictionary<string, object> data = new Dictionary<string, object>();
                                         data.Add("EmployeeID", EmployeeID);
@@ -2211,9 +2196,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                 if (KPIJ.Count() > 0)
                                 {
                                     int i = 1;
-                                    foreach (Dictionary<string, object> KPIKey in KPIJ)
+                                    foreach (Dictionary<string, object> qKey in KPIJ)
                                     {
-                                        Dictionary<string, object> qKey = KPIKey;
                                         string KPI = qKey["KPI"].ToString();
                                         Dictionary<string, object> data = new Dictionary<string, object>();
                                         data.Add("EmployeeID", EmployeeID);
@@ -2297,9 +2281,8 @@ namespace SoldeVex.PriveBex.Business.PMS
                                         if (KPIAP.Count() > 0)
                                         {
                                             int i = 1;
-                                            foreach (Dictionary<string, object> KPIKey in KPIAP)
+                                            foreach (Dictionary<string, object> qKey in KPIAP)
                                             {
-                                                Dictionary<string, object> qKey = KPIKey;
                                                 string KPI = qKey["KPI"].ToString();
                                                 Dictionary<string, object> data = new Dictionary<string, object>();
                                                 data.Add("EmployeeID", EmployeeID);
