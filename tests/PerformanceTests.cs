@@ -13,7 +13,7 @@ namespace SoldeVex.PriveBex.Tests
     public class PerformanceTests : DatabaseTest
     {
         [Fact]
-        public void Job01_FormTypeComesFromTheDefaultFormParameter()
+        public void FormTypeComesFromTheDefaultFormParameter()
         {
             Assert.Equal("STD", performance.getFormType("E001", db));
 
@@ -25,7 +25,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job02_FieldsOfTheFormJoinTheDataDictionaryWithTheFormParameters()
+        public void FieldsOfTheFormJoinTheDataDictionaryWithTheFormParameters()
         {
             List<Dictionary<string, object>> fields = performance.GetPMSDataField("ref.LangId = 'EN',tbl.TableName = 'PHRPA0047',E001,G").ToList();
 
@@ -36,13 +36,13 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job03_TablesOfTheEmployeesForm()
+        public void TablesOfTheEmployeesForm()
         {
             Assert.Equal(new[] { "PHRPA0047", "PHRPA0049", "PHRPA0051" }, performance.getListTableRef("G", "E001"));
         }
 
         [Fact]
-        public void Job04_AppraiserLookUpHandsBackTheAppraisal()
+        public void AppraiserLookUpHandsBackTheAppraisal()
         {
             SeedAppraisal("G", 1);
 
@@ -55,7 +55,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job05_DeleteRemovesTheAppraisalWithAllItsDetailTogether()
+        public void DeleteRemovesTheAppraisalWithAllItsDetailTogether()
         {
             SeedAppraisal("G", 1);
             SeedAppraisal("G", 2);
@@ -71,7 +71,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job06_SaveGivesANewAppraisalTheNextSequenceWithItsDetail()
+        public void SaveGivesANewAppraisalTheNextSequenceWithItsDetail()
         {
             SeedAppraisal("G", 1);
 
@@ -86,7 +86,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job07_SaveHeaderInsertsThenUpdatesAndDetailRowsAreMerged()
+        public void SaveHeaderInsertsThenUpdatesAndDetailRowsAreMerged()
         {
             UserData user = UserData.GetByToken(Token);
             SolreraMessage message = new SolreraMessage();
@@ -109,7 +109,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job08_KPIsOfAnAppraisalCarryTheirDescription()
+        public void KPIsOfAnAppraisalCarryTheirDescription()
         {
             SeedAppraisal("G", 1);
             SolreraMessage message = new SolreraMessage();
@@ -121,7 +121,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job09_SubKPIsComeHighestScoreFirst()
+        public void SubKPIsComeHighestScoreFirst()
         {
             SeedAppraisal("G", 1);
             SolreraMessage message = new SolreraMessage();
@@ -133,7 +133,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job10_DeleteOneSubKPIThenTheWholeKPI()
+        public void DeleteOneSubKPIThenTheWholeKPI()
         {
             SeedAppraisal("G", 1);
             SolreraMessage message = new SolreraMessage();
@@ -147,13 +147,13 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job11_MonthsBetweenTwoDatesCountBothEnds()
+        public void MonthsBetweenTwoDatesCountBothEnds()
         {
             Assert.Equal(12, Performance.TotalMonths(new DateTime(2026, 12, 10), new DateTime(2026, 1, 1)));
         }
 
         [Fact]
-        public void Job12_CalculationWeighsScoresByAppraiserAndParameterAndFindsTheIndex()
+        public void CalculationWeighsScoresByAppraiserAndParameterAndFindsTheIndex()
         {
             Dictionary<string, object> header = Header("");
             header["AdjustedScore"] = 3.5m;
@@ -177,7 +177,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job13_DefaultAppraisersAreThoseOfTheGeneralAppraisal()
+        public void DefaultAppraisersAreThoseOfTheGeneralAppraisal()
         {
             SeedAppraisal("G", 1);
 
@@ -188,7 +188,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job14_DefaultKPIsAreTheKPITreeOfTheGeneralAppraisal()
+        public void DefaultKPIsAreTheKPITreeOfTheGeneralAppraisal()
         {
             SeedAppraisal("G", 1);
 
@@ -200,7 +200,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job15_KeyBehavioursOfAQualificationAsDetailRows()
+        public void KeyBehavioursOfAQualificationAsDetailRows()
         {
             Dictionary<string, object> data = new Dictionary<string, object> { { "Sequence", 1 }, { "Weight", 50 } };
             SolreraMessage message = new SolreraMessage();
@@ -215,7 +215,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job16_SaveAssessmentWritesHeaderTalentActionAndDetail()
+        public void SaveAssessmentWritesHeaderTalentActionAndDetail()
         {
             SolreraResult result = performance.SaveAssessment(Assessment(""), AssessmentDetail(), "1", Token);
 
@@ -228,7 +228,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job17_AssessmentTotalScore()
+        public void AssessmentTotalScore()
         {
             Dictionary<string, object> header = Assessment("1");
             List<Dictionary<string, object>> detail = AssessmentDetail();
@@ -242,7 +242,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job18_DefaultAppraiserIsTheDirectSupervisor()
+        public void DefaultAppraiserIsTheDirectSupervisor()
         {
             Dictionary<string, object> appraiser = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(performance.GetDefaultAppraiser("E001", "20260101", "20261231", "G").data);
 
@@ -250,13 +250,13 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job19_KPIGroupOfAKPI()
+        public void KPIGroupOfAKPI()
         {
             Assert.Equal("KG01", performance.GetKPIGroup("K001", "20261210").data);
         }
 
         [Fact]
-        public void Job20_SaveToMasterDataProficiencyAndAppraisalResult()
+        public void SaveToMasterDataProficiencyAndAppraisalResult()
         {
             Dictionary<string, object> header = Header("1");
             header["KPITotalWeight"] = 70m;
@@ -276,7 +276,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job21_DefaultQualificationsOfThePosition()
+        public void DefaultQualificationsOfThePosition()
         {
             List<Dictionary<string, object>> qualifications = Json(performance.GetQualificationDefaulORM("E001", "", "G", "20260101", "20261231").data);
 
@@ -285,7 +285,7 @@ namespace SoldeVex.PriveBex.Tests
         }
 
         [Fact]
-        public void Job22_DefaultKPIsOfThePositionWithFiveLevels()
+        public void DefaultKPIsOfThePositionWithFiveLevels()
         {
             List<Dictionary<string, object>> kpis = Json(performance.GetKPIDefaultORM("E001", "", "G", "20260101", "20261231").data);
 
